@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class RankItemData
+{
+    public string Name;
+    public int Level;
+    public int Star;
+    public int Cost; 
+
+    public int Rank = -1;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class ShopButton : MonoBehaviour {
+
+	public void OnClickShop() {		
+		ShopPanel.Open();
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class Buff : MonoBehaviour 
+{
+	public virtual void RemoveBuff()
+	{}
+}
