@@ -62,7 +62,7 @@ public class Dialog : MonoBehaviour
         Opening = true;
     }
 
-    public void OpenConfirm(string msg, Action<bool, object> callback, object args)
+    public void OpenConfirm(string msg, Action<bool, object> callback, object args = null)
     {
         confirmGo.SetActive(true);
         confirmGo.transform.Find("Container/Text").GetComponent<Text>().text = msg;

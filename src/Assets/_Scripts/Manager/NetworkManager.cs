@@ -6,6 +6,8 @@ public class NetworkManager : MonoBehaviour
 	private static NetworkManager instance;
 	public static NetworkManager Instance { get { return instance; } }
 
+	public string ServerUrl = "http://ranking.example:15001";
+
 	int nonceInt = 235679;
 
 	void Awake()
@@ -39,7 +41,7 @@ public class NetworkManager : MonoBehaviour
 		form.AddField("Salt", salt);
 		form.AddField("Checksum", GetChecksum(salt));
 
-		string url = "http://ranking.example:15001/NewPlayer";
+		string url = ServerUrl + "/NewPlayer";
 
 		WWW www = new WWW(url, form);
 
@@ -82,7 +84,7 @@ public class NetworkManager : MonoBehaviour
 		form.AddField("Salt", salt);
 		form.AddField("Checksum", GetChecksum(salt));
 
-		string url = "http://ranking.example:15001/GetRank";
+		string url = ServerUrl + "/GetRank";
 
 		WWW www = new WWW(url, form);
 

@@ -1,0 +1,26 @@
+// Stand-in for the Unity player executable: loads the first scene, runs the frames and takes the user's input as typed commands.
+using System;
+using UnityEngine;
+
+public static class Program
+{
+	public static void Main(string[] args)
+	{
+		for (int i = 0; i + 1 < args.Length; i++)
+		{
+			if (args[i] == "--save")
+				PlayerPrefs.Folder = args[i + 1];
+		}
+		Scenes.RegisterAll();
+		Application.LoadLevel("Init");
+		Console.WriteLine(Commands.Usage);
+		string line;
+		while ((line = Console.ReadLine()) != null)
+		{
+			if (line.Trim() == "quit")
+				break;
+			if (line.Trim().Length > 0)
+				Console.WriteLine(Commands.Execute(line));
+		}
+	}
+}

@@ -1,0 +1,23 @@
+// Stand-in for the Unity build settings and project settings: the scenes Init, Cg and Main built in code, and the layer names.
+using UnityEngine;
+
+public static class Scenes
+{
+	public const int EnemyLayer = 8, GroundLayer = 9;
+
+	public static void RegisterAll()
+	{
+		LayerMask.SetLayerName(EnemyLayer, "Enemy");
+		LayerMask.SetLayerName(GroundLayer, "Ground");
+		Engine.RegisterScene("Init", InitSceneBuilder.Build);
+		Engine.RegisterScene("Cg", CgSceneBuilder.Build);
+		Engine.RegisterScene("Main", BuildMain);
+	}
+
+	public static void BuildMain()
+	{
+		MainWorld.Build();
+		MainUi.Build();
+		MainWorld.WireUi();
+	}
+}
