@@ -47,12 +47,14 @@ public static class Commands
 					Frame();
 					return "key " + a[1];
 				case "type":
-					if (a.Count < 3)
+					Match typed = Regex.Match(line, "^\\s*type\\s+(?:\"[^\"]*\"|\\S+)\\s(.*)$");
+					if (!typed.Success)
 						break;
-					return Type(a[1], string.Join(" ", a.GetRange(2, a.Count - 2)));
+					return Type(a[1], typed.Groups[1].Value);
 				case "show":
 					return Show(a.Count > 1 ? a[1] : null);
 				case "quit":
+					Application.Quit();
 					return "quit";
 			}
 		}
@@ -266,7 +268,7 @@ public static class Commands
 		if (input != null && input.enabled)
 			marks.Add("[input \"" + input.text + "\"]");
 		Image image = t.GetComponent<Image>();
-		if (image != null && image.enabled && image.fillAmount < 1f)
+		if (image != null && image.enabled && image.fillAmount > 0f && image.fillAmount < 1f)
 			marks.Add(string.Format(CultureInfo.InvariantCulture, "[fill {0:0.00}]", image.fillAmount));
 		if (button == null && toggle == null)
 		{

@@ -45,7 +45,6 @@ public static class MainUi
 	static ChapterSelect chapter;
 	static FightPanel fight;
 	static TurretPanel turretPanel;
-	static SkillPanel skillPanel;
 	static ShopPanel shop;
 	static RankPanel rank;
 	static TutorialPanel tutorial;
@@ -294,7 +293,7 @@ public static class MainUi
 	static SkillPanel BuildSkillPanel(Transform main, ChapterSelect cs, Transform bottom)
 	{
 		GameObject go = Ui.Node("Skills", main, false);
-		SkillPanel p = skillPanel = go.AddComponent<SkillPanel>();
+		SkillPanel p = go.AddComponent<SkillPanel>();
 		Transform t = go.transform;
 		p.SelectionPanel = cs;
 		p.Bottom = bottom;

@@ -8,13 +8,17 @@
    GameManager         GameManager; children BossStayPoint, SpawnPoint0..4
    EnemyManager        EnemyManager (prefabs: 5 zombie models, model 3 ranged; model 4 the boss)
    TurretManager       TurretManager; children Turret<id>_<level> (42, inactive; id = TurretType 0..13), SwitchEffect
-   SkillManager        SkillManager; children: the skill indicators
+   SkillManager        SkillManager; children SlowIndicator, DamageIndicator, WallIndicator (inactive, IndicatorOverlap)
    SkillSpawnPoints    SkillSpawnPoints; children Point0..2
    FxManager           FxManager
    F3DTime             F3DTime (beam frame timers)
    Pools/<name>        SpawnPool for Enemy, EnemyProjectile, EnemyProjectileHit, Projectile, HitEffect, SpawnEffect, Fx
+   Prefabs (Engine.MarkPrefab, no scene path): Zombie0..4 (children Red, Blue, Green, hud, SpawnPoint), ZombieSpit, Bullet, HammerBolt,
+   Shell, Rocket, Missile, Fireball, TeslaBolt, GaussBeam, PlasmaBeam, LaserBeam, Wall (WallAttackZone, WallFarAttackZone, HudPoint),
+   blank sounds (Sound<name>: AudioSource with a silent clip) and effects (ParticleSystem holders).
    Layers (Scenes.cs): 8 Enemy, 9 Ground. Colliders: enemy bodies, ground and enemy projectiles are triggers; attack zones, wall zones,
    indicators and turret projectiles are solid, so turret shots meet only enemies and ground (no layer collision matrix here).
+   No world field points at the UI (EnemyController.enemyHud and Wall's HP bar are taken from HudManager at run time).
    Left to the UI half (PL2): EventSystem, Canvas and every panel, HudManager (GameCamera = "Main Camera") with pool "Hud" and
    its EnemyHud/DamageEffect/WallHp prefabs, UISkillManager with pool "UISkill", TutorialManager, EscManager, FPSDisplay.
    ------------------------------------------------------------------------------------------------------------------------ */
@@ -35,8 +39,7 @@ public static partial class MainWorld
 		GameObject cam = Go("Main Camera", null, 38.75f, 14f, 28f);
 		cam.tag = "MainCamera";
 		cam.transform.rotation = Quaternion.LookRotation(new Vector3(0f, -13.5f, -22f));
-		Camera camera = cam.AddComponent<Camera>();
-		camera.fieldOfView = 60f;
+		cam.AddComponent<Camera>();
 		Animator camAnim = cam.AddComponent<Animator>();
 		camAnim.AddState("Idle", 1f);
 		camAnim.AddState("Forward", 1f);
@@ -117,18 +120,13 @@ public static partial class MainWorld
 		return box.transform;
 	}
 
-	// world fields pointing at the UI half, once MainUi.Build() has made it
-	public static void WireUi()
-	{
-	}
-
 	// ---- helpers: scene objects, prefabs and blank art ----
 
 	static GameObject Go(string name, Transform parent, float x = 0f, float y = 0f, float z = 0f)
 	{
 		var go = new GameObject(name);
 		if (parent != null)
-			go.transform.parent = parent;
+			go.transform.SetParent(parent, false);
 		go.transform.localPosition = new Vector3(x, y, z);
 		return go;
 	}
@@ -177,13 +175,5 @@ public static partial class MainWorld
 		Sprite s = Sprite.Create(new Texture2D(4, 4), new Rect(0f, 0f, 4f, 4f), new Vector2(0.5f, 0.5f));
 		s.name = name;
 		return s;
-	}
-
-	static Animator States(GameObject go, params string[] names)
-	{
-		Animator anim = go.AddComponent<Animator>();
-		foreach (string n in names)
-			anim.AddState(n, n == "Idle" || n == "Run" ? 1f : 0.3f);
-		return anim;
 	}
 }

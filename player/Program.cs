@@ -15,10 +15,8 @@ public static class Program
 		Application.LoadLevel("Init");
 		Console.WriteLine(Commands.Usage);
 		string line;
-		while ((line = Console.ReadLine()) != null)
+		while (!Application.QuitRequested && (line = Console.ReadLine()) != null)
 		{
-			if (line.Trim() == "quit")
-				break;
 			if (line.Trim().Length > 0)
 				Console.WriteLine(Commands.Execute(line));
 		}

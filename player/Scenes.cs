@@ -18,6 +18,5 @@ public static class Scenes
 	{
 		MainWorld.Build();
 		MainUi.Build();
-		MainWorld.WireUi();
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity editor's GameObject > UI menu and the UI art: helpers that make Canvas children (RectTransform objects with Text, Image, Button, Toggle, Slider, InputField) as the scenes hold them; blank sprites and sounds for the missing art.
+// Stand-in for the Unity editor's GameObject > UI menu and the UI art: helpers that make Canvas children (RectTransform objects with Text, Image, Button, Toggle, Slider, InputField) as the scenes hold them; blank sounds for the missing art (images keep no sprite).
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -23,9 +23,7 @@ public static class Ui
 
 	public static Image Image(string name, Transform parent, bool active = true)
 	{
-		Image img = Node(name, parent, active).AddComponent<Image>();
-		img.sprite = Blank(name);
-		return img;
+		return Node(name, parent, active).AddComponent<Image>();
 	}
 
 	// a placeholder picture that says what it shows (its Text stands in for the art, so `show` tells it)
@@ -40,7 +38,7 @@ public static class Ui
 	public static Button Button(string name, Transform parent, string label, Object target, string method, object arg = null, bool active = true)
 	{
 		GameObject go = Node(name, parent, active);
-		go.AddComponent<Image>().sprite = Blank(name);
+		go.AddComponent<Image>();
 		Button b = go.AddComponent<Button>();
 		go.AddComponent<ClickSound>();
 		if (label != null)
@@ -95,13 +93,6 @@ public static class Ui
 		foreach (string s in states)
 			a.AddState(s, 0.6f);
 		return a;
-	}
-
-	public static Sprite Blank(string name)
-	{
-		Sprite s = Sprite.Create(new Texture2D(4, 4), new Rect(0f, 0f, 4f, 4f), new Vector2(0.5f, 0.5f));
-		s.name = name;
-		return s;
 	}
 
 	// a sound prefab: an AudioSource with a short blank clip (AudioManager.SpawnFx plays copies of it from the "Audio" pool)

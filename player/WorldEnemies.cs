@@ -3,7 +3,7 @@ using UnityEngine;
 
 public static partial class MainWorld
 {
-	const int Models = 5, RangedModel = 3, BossModel = 4;
+	const int Models = 5, RangedModel = 3;
 
 	static void BuildEnemies(EnemyManager manager)
 	{
@@ -47,7 +47,7 @@ public static partial class MainWorld
 
 		CapsuleCollider body = go.AddComponent<CapsuleCollider>();
 		body.center = new Vector3(0f, 1f, 0f);
-		body.radius = 0.5f;
+		body.radius = 0.7f;
 		body.height = 2f;
 		body.isTrigger = true;
 		Rigidbody rb = go.AddComponent<Rigidbody>();

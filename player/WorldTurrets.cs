@@ -39,7 +39,9 @@ public static partial class MainWorld
 		go.AddComponent<Animator>().AddState("Idle", 1f);
 		Transform rotate = Go("RotatePart", go.transform, 0f, 0.5f, 0f).transform;
 		Transform spawn = Go("SpawnPoint", rotate, 0f, 0f, 1.5f).transform;
-		Animator fire = States(Go("Model", rotate), "Idle", "Fire");
+		Animator fire = Go("Model", rotate).AddComponent<Animator>();
+		fire.AddState("Idle", 1f);
+		fire.AddState("Fire", 0.3f);
 		string shot = "Bullet";
 		Turret t;
 		switch (id)
@@ -62,8 +64,11 @@ public static partial class MainWorld
 				shot = "HammerBolt";
 				break;
 			case 3:
-				t = go.AddComponent<Mortar>();
-				((Mortar)t).FireAnim = fire;
+				Mortar mortar = go.AddComponent<Mortar>();
+				mortar.FireAnim = fire;
+				// Mortar's arc (apex a quarter of MaxHeight) lands on the tapped point with this GroundY for a 3.5 high muzzle
+				mortar.GroundY = 2.2f;
+				t = mortar;
 				shot = "Shell";
 				break;
 			case 4:
@@ -120,7 +125,6 @@ public static partial class MainWorld
 				shot = "LaserBeam";
 				break;
 		}
-		t.anim = go.GetComponent<Animator>();
 		t.RotatePart = rotate;
 		t.SpawnPoint = spawn;
 		t.Projectile = Shot(shot);

@@ -7,8 +7,6 @@ namespace UnityEngine
 	public struct AnimatorStateInfo
 	{
 		internal string stateName;
-		public float length { get; internal set; }
-		public float normalizedTime { get; internal set; }
 		public bool IsName(string name) { return stateName == name; }
 	}
 
@@ -67,8 +65,7 @@ namespace UnityEngine
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
 			if (states.Count == 0) return new AnimatorStateInfo();
-			State s = states[current];
-			return new AnimatorStateInfo { stateName = s.name, length = s.length, normalizedTime = s.length > 0f ? stateTime / s.length : 0f };
+			return new AnimatorStateInfo { stateName = states[current].name };
 		}
 
 		internal static void UpdateAll(float dt)

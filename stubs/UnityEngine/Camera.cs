@@ -37,8 +37,6 @@ namespace UnityEngine
 				return new Rect(rect.x * w, rect.y * h, rect.width * w, rect.height * h);
 			}
 		}
-		public int pixelWidth { get { return (int)pixelRect.width; } }
-		public int pixelHeight { get { return (int)pixelRect.height; } }
 		public float aspect { get { Rect p = pixelRect; return p.height > 0f ? p.width / p.height : 1f; } }
 
 		// Camera-space direction (z forward) through a screen point, scaled so that z = 1.
@@ -82,16 +80,6 @@ namespace UnityEngine
 				ny = local.y / (local.z * tan);
 			}
 			return new Vector3(p.x + (nx + 1f) * 0.5f * p.width, p.y + (ny + 1f) * 0.5f * p.height, local.z);
-		}
-
-		// The world point at distance z (along forward) under the screen point.
-		public Vector3 ScreenToWorldPoint(Vector3 position)
-		{
-			Vector2 ndc;
-			Vector3 dir = ViewDirection(position, out ndc);
-			Transform t = transform;
-			Vector3 local = orthographic ? new Vector3(ndc.x * orthographicSize * aspect, ndc.y * orthographicSize, position.z) : dir * position.z;
-			return t.position + t.rotation * local;
 		}
 	}
 }

@@ -24,7 +24,6 @@ namespace UnityEngine
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 		public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
-		public void GetComponents<T>(List<T> results) { gameObject.GetComponents(results); }
 		public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
 		public T GetComponentInChildren<T>(bool includeInactive) { return gameObject.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
@@ -84,8 +83,6 @@ namespace UnityEngine
 				}
 			}
 		}
-
-		public bool isActiveAndEnabled { get { return enabledField && gameObject.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -124,9 +121,7 @@ namespace UnityEngine
 			}
 			var ps = m.GetParameters();
 			object arg = value ?? (ps.Length == 1 && ps[0].ParameterType.IsValueType ? Activator.CreateInstance(ps[0].ParameterType) : null);
-			IEnumerator routine;
-			try { routine = (IEnumerator)m.Invoke(this, ps.Length == 0 ? null : new[] { arg }); }
-			catch (System.Reflection.TargetInvocationException e) { throw e.InnerException; }
+			var routine = (IEnumerator)m.Invoke(this, ps.Length == 0 ? null : new[] { arg });
 			return Begin(routine, methodName);
 		}
 

@@ -17,6 +17,7 @@ namespace UnityEngine
 		internal static readonly List<KeyValuePair<Object, float>> pendingDestroys = new List<KeyValuePair<Object, float>>();
 		internal static int building;
 		internal static bool inFrame;
+		static bool loading;
 		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		static string pendingScene;
 		static AsyncOperation pendingOperation;
@@ -95,7 +96,7 @@ namespace UnityEngine
 		// ---- scenes ----
 		internal static void RequestLoad(string name, AsyncOperation op)
 		{
-			if (!inFrame && op == null) { LoadScene(name); return; }
+			if (!inFrame && !loading && op == null) { LoadScene(name); return; }
 			pendingScene = name;
 			pendingOperation = op;
 		}
@@ -113,10 +114,15 @@ namespace UnityEngine
 			objects.RemoveAll(o => o.destroyed);
 			behaviours.RemoveAll(b => b.destroyed);
 			Application.loadedLevelName = name;
+			loading = true;
 			building++;
-			try { build(); }
-			finally { building--; }
-			foreach (var go in RootsOf(objects).ToList()) Awaken(go);
+			try
+			{
+				try { build(); }
+				finally { building--; }
+				foreach (var go in RootsOf(objects).ToList()) Awaken(go);
+			}
+			finally { loading = false; }
 		}
 
 		static IEnumerable<GameObject> RootsOf(IEnumerable<GameObject> list)
@@ -142,6 +148,7 @@ namespace UnityEngine
 			pendingScene = null;
 			pendingOperation = null;
 			building = 0;
+			loading = false;
 			inFrame = false;
 			fixedTimeAccumulator = 0f;
 			Time.Reset();

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -21,8 +20,6 @@ namespace UnityEngine
 
 		internal virtual string GetName() { return objectName; }
 		internal virtual void SetName(string value) { objectName = value; }
-
-		public int GetInstanceID() { return RuntimeHelpers.GetHashCode(this); }
 
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 		public override bool Equals(object other) { return other is Object o ? this == o : other == null && destroyed; }
@@ -77,16 +74,12 @@ namespace UnityEngine
 		}
 
 		// ---- Instantiate ----
-		public static Object Instantiate(Object original) { return Clone(original, null, null, null); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, position, rotation, null); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Clone(original, position, rotation, parent); }
-		public static Object Instantiate(Object original, Transform parent) { return Clone(original, null, null, parent); }
-		public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null, null, null); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Clone(original, position, rotation, null); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Clone(original, position, rotation, parent); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Clone(original, null, null, parent); }
+		public static Object Instantiate(Object original) { return Clone(original, null, null); }
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, position, rotation); }
+		public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null, null); }
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Clone(original, position, rotation); }
 
-		static Object Clone(Object original, Vector3? position, Quaternion? rotation, Transform parent)
+		static Object Clone(Object original, Vector3? position, Quaternion? rotation)
 		{
 			if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject sourceGo = original as GameObject ?? (original as Component)?.gameObject;
@@ -103,9 +96,7 @@ namespace UnityEngine
 				if (pair.Key is Component sc && !(sc is Transform))
 					CopyFields(sc, pair.Value, map, sc.GetType());
 			cloneGo.name = sourceGo.name + "(Clone)";
-			Transform t = cloneGo.transform;
-			if (parent != null) t.SetParent(parent, position == null);
-			if (position != null) { t.position = position.Value; t.rotation = rotation.Value; }
+			if (position != null) { cloneGo.transform.position = position.Value; cloneGo.transform.rotation = rotation.Value; }
 			Engine.Awaken(cloneGo);
 			return map[original];
 		}
@@ -122,7 +113,6 @@ namespace UnityEngine
 			ct.localPosition = st.localPosition;
 			ct.localRotation = st.localRotation;
 			ct.localScale = st.localScale;
-			if (st is RectTransform srt) ((RectTransform)ct).CopyLayout(srt);
 			foreach (var c in src.components)
 			{
 				if (c is Transform) continue;

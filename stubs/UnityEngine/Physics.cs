@@ -46,7 +46,6 @@ namespace UnityEngine
 	{
 		internal static readonly List<Rigidbody> all = new List<Rigidbody>();
 		public Vector3 velocity;
-		public float mass = 1f;
 		public bool isKinematic;
 		public bool useGravity = true;
 
@@ -242,12 +241,6 @@ namespace UnityEngine
 				hitInfo = new RaycastHit { point = o + d * t, normal = n, distance = t, collider = c };
 			}
 			return hit;
-		}
-
-		public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-		{
-			RaycastHit hit;
-			return Raycast(ray, out hit, maxDistance, layerMask);
 		}
 
 		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers)

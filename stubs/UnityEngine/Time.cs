@@ -8,10 +8,7 @@ namespace UnityEngine
 
 		public static float time { get; internal set; }
 		public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : scaledDelta; } }
-		public static float unscaledDeltaTime { get; internal set; }
 		public static float unscaledTime { get; internal set; }
-		// The stand-in has no wall clock of its own: real time is the unscaled time the frames advanced.
-		public static float realtimeSinceStartup { get { return unscaledTime; } }
 		public static float timeScale = 1f;
 		public static float fixedDeltaTime = 0.02f;
 		public static int frameCount { get; internal set; }
@@ -19,7 +16,6 @@ namespace UnityEngine
 		internal static void Advance(float dt)
 		{
 			frameCount++;
-			unscaledDeltaTime = dt;
 			unscaledTime += dt;
 			scaledDelta = dt * timeScale;
 			time += scaledDelta;
@@ -27,7 +23,7 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
-			time = unscaledTime = unscaledDeltaTime = scaledDelta = 0f;
+			time = unscaledTime = scaledDelta = 0f;
 			timeScale = 1f;
 			fixedDeltaTime = 0.02f;
 			frameCount = 0;
