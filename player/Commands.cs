@@ -127,6 +127,8 @@ public static class Commands
 		GameObject go = FindActive(path, out error);
 		if (go == null)
 			return error;
+		Selectable s = go.GetComponentInParent<Selectable>();
+		bool interactable = s == null || s.IsInteractable();
 		PointerOverUI(true);
 		PointerEventData data = Pointer(Vector2.zero);
 		data.pointerPress = go;
@@ -136,8 +138,7 @@ public static class Commands
 		PointerOverUI(false);
 		if (handler == null)
 			return "nothing to click at " + path;
-		Selectable s = handler.GetComponent<Selectable>();
-		return s != null && !s.IsInteractable() ? "clicked " + path + " (not interactable)" : "clicked " + path;
+		return interactable ? "clicked " + path : "clicked " + path + " (not interactable)";
 	}
 
 	static string Drag(string path, string target)
@@ -270,6 +271,8 @@ public static class Commands
 		Image image = t.GetComponent<Image>();
 		if (image != null && image.enabled && image.fillAmount > 0f && image.fillAmount < 1f)
 			marks.Add(string.Format(CultureInfo.InvariantCulture, "[fill {0:0.00}]", image.fillAmount));
+		if (image != null && image.enabled && image.sprite != null && !string.IsNullOrEmpty(image.sprite.name))
+			marks.Add("[" + image.sprite.name + "]");
 		if (button == null && toggle == null)
 		{
 			foreach (MonoBehaviour mb in t.GetComponents<MonoBehaviour>())

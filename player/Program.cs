@@ -6,13 +6,16 @@ public static class Program
 {
 	public static void Main(string[] args)
 	{
+		string scene = "Init";
 		for (int i = 0; i + 1 < args.Length; i++)
 		{
 			if (args[i] == "--save")
 				PlayerPrefs.Folder = args[i + 1];
+			if (args[i] == "--scene")
+				scene = args[i + 1];
 		}
 		Scenes.RegisterAll();
-		Application.LoadLevel("Init");
+		Application.LoadLevel(scene);
 		Console.WriteLine(Commands.Usage);
 		string line;
 		while (!Application.QuitRequested && (line = Console.ReadLine()) != null)

@@ -1,4 +1,4 @@
-// Stand-in for the Unity build settings and project settings: the scenes Init, Cg and Main built in code, and the layer names.
+// Stand-in for the Unity build settings and project settings: the scenes Init, Cg, Main and src/Test's Export built in code, and the layer names.
 using UnityEngine;
 
 public static class Scenes
@@ -12,6 +12,7 @@ public static class Scenes
 		Engine.RegisterScene("Init", InitSceneBuilder.Build);
 		Engine.RegisterScene("Cg", CgSceneBuilder.Build);
 		Engine.RegisterScene("Main", BuildMain);
+		Engine.RegisterScene("Export", ExportSceneBuilder.Build);
 	}
 
 	public static void BuildMain()

@@ -8,7 +8,8 @@ using Xunit;
 
 public static class Game
 {
-	public static string Boot(bool firstPlay = false, string save = null)
+	//a new player starts with the tutorial; a returning one (tutorialSkipped) has skipped it with its own button
+	public static string Boot(bool tutorialSkipped = true, string save = null)
 	{
 		Engine.Reset();
 		UnityEngine.Random.InitState(7);
@@ -17,15 +18,18 @@ public static class Game
 			save = Path.Combine(Path.GetTempPath(), "td-test-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(save);
 		}
+		bool fresh = !File.Exists(Path.Combine(save, "PlayerPrefs.json"));
 		PlayerPrefs.Folder = save;
-		if (!firstPlay && !File.Exists(Path.Combine(save, "PlayerPrefs.json")))
-		{
-			PlayerPrefs.SetInt("FirstPlay", 0);
-			PlayerPrefs.Save();
-		}
 		Scenes.RegisterAll();
 		Application.LoadLevel("Init");
 		Run("wait 3");
+		if (fresh && tutorialSkipped)
+		{
+			Run("wait 4");
+			Run("click Canvas/Tutorial/SkipBtn");
+			Run("click Dialog/Confirm/Container/OkBtn");
+			Run("wait 1");
+		}
 		return save;
 	}
 
