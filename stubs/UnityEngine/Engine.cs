@@ -109,7 +109,7 @@ namespace UnityEngine
 				Debug.LogError("Level '" + name + "' couldn't be loaded because it has not been registered.");
 				return;
 			}
-			foreach (var go in RootsOf(objects).Where(g => !g.dontDestroyOnLoad).ToList()) go.DestroyNow();
+			foreach (var go in RootsOf(objects).Where(g => !g.dontDestroyOnLoad && !g.isPrefab).ToList()) go.DestroyNow();
 			pendingDestroys.RemoveAll(p => !p.Key);
 			objects.RemoveAll(o => o.destroyed);
 			behaviours.RemoveAll(b => b.destroyed);

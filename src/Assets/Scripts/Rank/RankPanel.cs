@@ -34,8 +34,8 @@ public class RankPanel : MonoBehaviour
 
     private char ValidateInput(string text, int charindex, char addedchar)
     {
-        int length = GetStringLength(text);
-        if (length >= 16)
+        int length = GetStringLength(text + addedchar);
+        if (length > 16)
         {
             return '\0';
         }

@@ -58,7 +58,7 @@ public class TurretPanel : MonoBehaviour
 			var list=DataManager.GetSelectedTurrets();
 			Select (list[0]);
 		}
-		Select (SelectedTurret);
+		RefreshDetail ();
 		RefreshSelection ();
 	}
 

@@ -1,0 +1,90 @@
+using UnityEngine;
+using Xunit;
+
+public class ShootTests
+{
+	static EnemyVital FirstEnemy()
+	{
+		return GameManager.GetAllSpawnedEnemies()[0].GetComponent<EnemyVital>();
+	}
+
+	//muzzle flashes still burning (each lasts 0.5 s)
+	static int Flashes()
+	{
+		Transform pool = Commands.Find("Pools/SpawnEffect").transform;
+		int n = 0;
+		for (int i = 0; i < pool.childCount; i++)
+			n += pool.GetChild(i).gameObject.activeSelf ? 1 : 0;
+		return n;
+	}
+
+	[Fact]
+	public void TapFiresOnceHoldKeepsFiringAndAKillPaysCoins()
+	{
+		Game.Boot();
+		Play.Start();
+		EnemyVital e = FirstEnemy();
+		float hp = e.Hp;
+		Play.TapEnemy("0");
+		Assert.Equal(1, Flashes());
+		Game.Run("wait 1");
+		Assert.Equal(hp - (19 - 3), e.Hp, 2);
+		Play.TapEnemy("1");
+		Assert.Equal(2, Flashes());
+		while (!e.GetComponent<EnemyController>().IsDead)
+			Play.TapEnemy("1");
+		Assert.Equal(2000 + 23, DataManager.GetCoin());
+	}
+
+	[Fact]
+	public void DamageIsAttackLessDefenceRealIgnoresDefenceAndTooWeakStillScratches()
+	{
+		Game.Boot();
+		Play.Start();
+		EnemyVital e = FirstEnemy();
+		TurretVital t = Object.FindObjectOfType<TurretVital>();
+		e.Hp = 1000;
+		e.PhysicDef = 3;
+		e.MagicDef = 15;
+		t.PhysicAtk = 19;
+		e.OnHit(t);
+		Assert.Equal(1000 - 16, e.Hp, 2);
+		t.MagicAtk = 19;
+		e.OnHit(t);
+		Assert.Equal(984 - 16 - 4, e.Hp, 2);
+		e.PhysicDef = e.MagicDef = 100;
+		t.RealAtk = 37;
+		e.OnRealHit(t);
+		Assert.Equal(964 - 37, e.Hp, 2);
+		t.MagicAtk = 0;
+		e.OnHit(t);
+		Assert.InRange(e.Hp, 927 - 3, 927 - 1);
+	}
+
+	[Fact]
+	public void EachOfTheFourteenTurretsHitsAndAppliesItsOwnEffect()
+	{
+		Game.Boot();
+		Play.Start();
+		for (int id = 0; id < 14; id++)
+		{
+			Game.Run("click Canvas/FightPanel/PauseBtn");
+			Game.Run("click Canvas/FightPanel/Pause/ReplayBtn");
+			Game.Run("wait 7");
+			TurretManager.SwitchTurret(id, 1);
+			EnemyVital e = FirstEnemy();
+			float hp = e.Hp;
+			//Blue Rockets track the enemy nearest the base wherever the tap lands
+			if (id == 9)
+				Game.Run("tap 700 300 0");
+			else
+				Play.TapEnemy("1");
+			Game.Run("wait 1");
+			Assert.True(e.Hp < hp, "turret " + id);
+			if (id == 10)
+				Assert.NotNull(e.GetComponent<Poison>());
+			if (id == 11)
+				Assert.NotNull(e.GetComponent<SpeedDown>());
+		}
+	}
+}
