@@ -13,13 +13,19 @@ public static class Play
 		Game.Run("wait " + wait);
 	}
 
-	// taps the first enemy `show` lists, held for `hold` seconds; false when none is listed
+	// screen point "X Y" of the first enemy `show` lists, null when none is
+	public static string EnemyAt()
+	{
+		Match m = Regex.Match(Game.Show(), @"^enemy .* at screen (-?\d+ -?\d+)", RegexOptions.Multiline);
+		return m.Success ? m.Groups[1].Value : null;
+	}
+
 	public static bool TapEnemy(string hold = "1")
 	{
-		Match m = Regex.Match(Game.Show(), @"^enemy .* at screen (-?\d+) (-?\d+)", RegexOptions.Multiline);
-		if (m.Success)
-			Game.Run("tap " + m.Groups[1].Value + " " + m.Groups[2].Value + " " + hold);
-		return m.Success;
+		string at = EnemyAt();
+		if (at != null)
+			Game.Run("tap " + at + " " + hold);
+		return at != null;
 	}
 
 	// shoots every enemy that comes until the level is won or lost
@@ -35,11 +41,6 @@ public static class Play
 	public static string Enemies()
 	{
 		return string.Join("\n", Game.Show().Split('\n').Where(l => l.StartsWith("enemy")));
-	}
-
-	public static Animator Anim(string path)
-	{
-		return Commands.Find(path).GetComponentInChildren<Animator>();
 	}
 }
 
@@ -86,11 +87,12 @@ public class FightTests
 			seen += Game.Run("wait 1") + Game.Show();
 		Assert.Contains("Last Wave", seen);
 		Assert.Contains("Under attack!", seen);
+		Assert.Contains("BossIcon  \"BOSS\"", seen);
 		Assert.Contains("PlayerHp  [slider 0.00]", seen);
 		Game.Run("click " + Fight + "/Tb/CloseBtn");
 		Game.Run("wait 3.5");
 		Assert.Contains("Lose/BackBtn", Game.Show(Fight + "/Lose"));
-		Assert.True(Play.Anim(Fight + "/Lose/Boss").GetCurrentAnimatorStateInfo(0).IsName("Laughing"));
+		Assert.True(Commands.Find(Fight + "/Lose/Boss").GetComponentInChildren<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Laughing"));
 		Game.Run("click " + Fight + "/Lose/BackBtn");
 		Game.Run("wait 1");
 		Assert.Contains("Level 5", Game.Show("Canvas/MainPanel"));
@@ -122,6 +124,7 @@ public class FightTests
 		Play.Start();
 		Game.Run("click " + Fight + "/PauseBtn");
 		string before = Play.Enemies();
+		Assert.NotEmpty(before);
 		Game.Run("wait 2");
 		Assert.Equal(before, Play.Enemies());
 		Assert.Contains("Pause/ContinueBtn", Game.Show());
@@ -134,8 +137,7 @@ public class FightTests
 		Assert.True(GameManager.IsGamePlaying());
 		Game.Run("click " + Fight + "/PauseBtn");
 		Game.Run("click " + Fight + "/Pause/ReplayBtn");
-		Assert.DoesNotContain("enemy", Game.Show());
-		Play.Start(0);
+		Assert.Empty(GameManager.GetAllSpawnedEnemies());
 		Game.Run("wait 6");
 		Assert.True(GameManager.IsGamePlaying());
 		Game.Run("click " + Fight + "/PauseBtn");

@@ -41,7 +41,7 @@ public class ProgressTests
 
 		Game.Boot(save: save);
 		Assert.Equal(coins, DataManager.GetCoin());
-		Assert.Contains("\"" + coins.ToString("N0") + "\"", Game.Show("Canvas/MainPanel/Coin"));
+		Assert.Contains("\"" + StringHelper.FormatMoney(coins.ToString()) + "\"", Game.Show("Canvas/MainPanel/Coin"));
 		Assert.Contains("\"Level 4\"", Game.Show("Canvas/MainPanel/Chapter/Detail/Level"));
 		Assert.Contains("[Turret1_1]", Game.Show(Bottom + "Turret1"));
 		Assert.Contains("[Skill1]", Game.Show(Bottom + "Skill1"));

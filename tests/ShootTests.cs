@@ -79,12 +79,45 @@ public class ShootTests
 				Game.Run("tap 700 300 0");
 			else
 				Play.TapEnemy("1");
+			Assert.True(id != 10 || e.GetComponent<Poison>() != null, "Flamer poisons");
+			Assert.True(id != 11 || e.GetComponent<SpeedDown>() != null, "Gauss slows");
 			Game.Run("wait 1");
 			Assert.True(e.Hp < hp, "turret " + id);
-			if (id == 10)
-				Assert.NotNull(e.GetComponent<Poison>());
-			if (id == 11)
-				Assert.NotNull(e.GetComponent<SpeedDown>());
 		}
+	}
+
+	[Fact]
+	public void SwitchTurretWaitsOutItsCooldownAndUpgradeConfirmsOrOffersTheShop()
+	{
+		string save = Game.Boot();
+		DataManager.LevelClear(5);
+		Game.Boot(save: save);
+		Game.Run("click Canvas/MainPanel/Bottom/TurretsBtn");
+		Game.Run("drag Canvas/MainPanel/Turrets/List/T5 Canvas/MainPanel/Turrets/Slot1");
+		Game.Run("click Canvas/MainPanel/Turrets/CloseBtn");
+		Play.Start();
+		const string f = "Canvas/FightPanel/";
+		Game.Run("click " + f + "Turret1");
+		Assert.Equal(5, TurretManager.GetCurrentTurretId());
+		Game.Run("click " + f + "Turret0");
+		Assert.Equal(5, TurretManager.GetCurrentTurretId());
+		Game.Run("wait 2.1");
+		Game.Run("click " + f + "Turret0");
+		Assert.Equal(0, TurretManager.GetCurrentTurretId());
+		Game.Run("click " + f + "UpgradeBtn");
+		Assert.Contains("spend 1500 coins", Game.Show("Dialog"));
+		Game.Run("click Dialog/Confirm/Container/OkBtn");
+		Assert.Equal(2, DataManager.GetTurretLevel(0));
+		Assert.Equal(500, DataManager.GetCoin());
+		Assert.Contains("Turret0/Level  \"2\"", Game.Show(f + "Turret0"));
+		Game.Run("wait 2.1");
+		Game.Run("click " + f + "Turret1");
+		Game.Run("click " + f + "UpgradeBtn");
+		Game.Run("click Dialog/Confirm/Container/OkBtn");
+		Assert.Contains("Insufficient coin", Game.Show("Dialog"));
+		Game.Run("click Dialog/Confirm/Container/OkBtn");
+		Assert.Contains("VideoBtn", Game.Show("Canvas/Shop"));
+		Assert.True(GameManager.IsGamePause());
+		Assert.Equal(1, DataManager.GetTurretLevel(5));
 	}
 }

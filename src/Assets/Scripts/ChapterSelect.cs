@@ -60,7 +60,7 @@ public class ChapterSelect : MonoBehaviour {
 
 	public void SwitchPageByLevel(int level)
 	{
-		currentPage = level / 15;
+		currentPage = (level - 1) / 15;
 		SwitchPage();
 	}
 
