@@ -56,9 +56,9 @@ public class ShootTests
 		t.RealAtk = 37;
 		e.OnRealHit(t);
 		Assert.Equal(964 - 37, e.Hp, 2);
-		t.MagicAtk = 0;
+		e.MagicDef = 15;
 		e.OnHit(t);
-		Assert.InRange(e.Hp, 927 - 3, 927 - 1);
+		Assert.InRange(e.Hp, 927 - 4 - 3, 927 - 4 - 1);
 	}
 
 	[Fact]

@@ -53,7 +53,6 @@ public class SkillTests
 		Play.Start(5);
 		Assert.Equal(0, Paid("drag " + F + "Skill1 \"560 130\""));
 		Assert.NotNull(GameManager.GetWall());
-		Assert.Contains("WallHp", Game.Show("Canvas/HudPool"));
 		Game.Run("click " + F + "Skill2");
 		Assert.True(DataManager.Instance.IsDoubleCoin);
 		Assert.Contains("Double coins!", Game.Show(F + "DoubleCoin"));
@@ -63,6 +62,7 @@ public class SkillTests
 		Assert.Equal(46, DataManager.GetCoin());
 		Game.Run("click " + F + "Skill0");
 		Game.Run("wait 30");
+		Assert.Matches(@"WallHp\(Clone\)/Hp  \[slider 0\.\d\d\]", Game.Show("Canvas/HudPool"));
 		Game.Run("drag " + F + "Skill1 \"560 130\"");
 		Assert.Contains("only be one wall", Game.Show(F + "Hint"));
 		Game.Run("click " + F + "Skill0");

@@ -147,6 +147,10 @@ public class FightPanel : MonoBehaviour
 
     public static void CdTurretSwitch()
     {
+        if (instance == null)
+            return;
+        for (int i = 0; i < instance.Turrets.Length; i++)
+            instance.Turrets[i].Cd();
     }
 
     public static void ShowHint(string hint)
