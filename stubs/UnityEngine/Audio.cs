@@ -17,8 +17,6 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public bool loop;
-		public float volume = 1f;
-		public bool mute;
 		[System.NonSerialized] bool m_Playing;
 		[System.NonSerialized] float m_StartTime;
 

@@ -15,7 +15,6 @@ namespace UnityEngine
 		internal static readonly List<Camera> all = new List<Camera>();
 		public float fieldOfView = 60f;
 		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
 		public bool orthographic;
 		public float orthographicSize = 5f;
 		public float depth;

@@ -21,7 +21,6 @@ namespace UnityEngine
 		public static implicit operator LayerMask(int v) { return new LayerMask { mask = v }; }
 
 		public static int NameToLayer(string layerName) { return Array.IndexOf(names, layerName); }
-		public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? names[layer] ?? "" : ""; }
 		public static int GetMask(params string[] layerNames)
 		{
 			int m = 0;

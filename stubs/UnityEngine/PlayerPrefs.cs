@@ -64,14 +64,6 @@ namespace UnityEngine
 			s_Strings.Remove(key);
 		}
 
-		public static void DeleteAll()
-		{
-			Load();
-			s_Ints.Clear();
-			s_Floats.Clear();
-			s_Strings.Clear();
-		}
-
 		public static void SetInt(string key, int value) { DeleteKey(key); s_Ints[key] = value; }
 		public static void SetFloat(string key, float value) { DeleteKey(key); s_Floats[key] = value; }
 		public static void SetString(string key, string value) { DeleteKey(key); s_Strings[key] = value ?? ""; }

@@ -39,9 +39,7 @@ namespace UnityEngine
 		public void SetTexture(string prop, Texture t) { m_Textures[prop] = t; }
 		public Texture GetTexture(string prop) { Texture t; return m_Textures.TryGetValue(prop, out t) ? t : null; }
 		public void SetTextureOffset(string prop, Vector2 v) { m_Offsets[prop] = v; }
-		public Vector2 GetTextureOffset(string prop) { Vector2 v; return m_Offsets.TryGetValue(prop, out v) ? v : Vector2.zero; }
 		public void SetTextureScale(string prop, Vector2 v) { m_Scales[prop] = v; }
-		public Vector2 GetTextureScale(string prop) { Vector2 v; return m_Scales.TryGetValue(prop, out v) ? v : Vector2.one; }
 	}
 
 	public class Renderer : Component
@@ -124,13 +122,6 @@ namespace UnityEngine
 		{
 			if (x >= 0 && y >= 0 && x < width && y < height)
 				m_Pixels[y * width + x] = color;
-		}
-
-		public Color GetPixel(int x, int y)
-		{
-			x = Mathf.Clamp(x, 0, width - 1);
-			y = Mathf.Clamp(y, 0, height - 1);
-			return m_Pixels[y * width + x];
 		}
 
 		// copies a rectangle of the active render target (RenderTexture.active, else the screen); nothing renders, so it is blank

@@ -85,7 +85,6 @@ namespace UnityEngine
 			return t;
 		}
 
-		public int GetSiblingIndex() { return parentField != null ? parentField.children.IndexOf(this) : 0; }
 		public void SetSiblingIndex(int index)
 		{
 			if (parentField == null) return;

@@ -25,7 +25,6 @@ namespace UnityEngine
 	{
 		public bool isDone { get; internal set; }
 		public float progress { get { return isDone ? 1f : 0f; } }
-		public bool allowSceneActivation = true;
 	}
 
 	// Returned by StartCoroutine; yielding it waits until that coroutine ends.

@@ -10,14 +10,10 @@ namespace UnityEngine.UI
 		[Serializable] public class OnChangeEvent : UnityEvent<string> { }
 
 		[SerializeField] string m_Text = "";
-		[SerializeField] int m_CharacterLimit;
 		[SerializeField] OnChangeEvent m_OnValueChanged = new OnChangeEvent();
 
 		public OnValidateInput onValidateInput;
 		public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-
-		// 0: no limit
-		public int characterLimit { get { return m_CharacterLimit; } set { m_CharacterLimit = Math.Max(0, value); } }
 
 		public string text
 		{
@@ -25,8 +21,6 @@ namespace UnityEngine.UI
 			set
 			{
 				string v = value ?? "";
-				if (m_CharacterLimit > 0 && v.Length > m_CharacterLimit)
-					v = v.Substring(0, m_CharacterLimit);
 				if (v == m_Text)
 					return;
 				m_Text = v;
@@ -41,8 +35,6 @@ namespace UnityEngine.UI
 				return;
 			foreach (char ch in s)
 			{
-				if (m_CharacterLimit > 0 && m_Text.Length >= m_CharacterLimit)
-					return;
 				char c = onValidateInput != null ? onValidateInput(m_Text, m_Text.Length, ch) : ch;
 				if (c == '\0')
 					continue;
