@@ -99,7 +99,7 @@ public class FightTests
 	}
 
 	[Fact]
-	public void StarsFollowTheBaseHpLeftAndHpBelowZeroLosesWithTheDiscountOffer()
+	public void StarsFollowTheBaseHpLeftAndHpBelowZeroLosesWithTheDiscountOfferUntilBought()
 	{
 		Game.Boot();
 		Play.Start();
@@ -115,6 +115,17 @@ public class FightTests
 		Assert.False(GameManager.IsGamePlaying());
 		Game.Run("wait 3");
 		Assert.Contains("Tb/BuyBtn", Game.Show(Fight + "/Tb"));
+
+		Game.Run("click " + Fight + "/Tb/CloseBtn");
+		Game.Run("wait 4");
+		Unibiller.CompletePurchaseForTest(Unibiller.AllPurchasableItems.First(i => i.Id == DataManager.DISCOUNT_ITEM));
+		Game.Run("click Dialog/Alert/Container/OkBtn");
+		Game.Run("click " + Fight + "/Lose/ReplayBtn");
+		Game.Run("wait 8");
+		GameManager.OnHit(101);
+		Game.Run("wait 3");
+		Assert.DoesNotContain("Tb/BuyBtn", Game.Show(Fight));
+		Assert.Contains("Lose/ReplayBtn", Game.Show(Fight));
 	}
 
 	[Fact]
