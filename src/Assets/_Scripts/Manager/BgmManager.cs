@@ -36,10 +36,10 @@ public class BgmManager : MonoBehaviour
 		if (current == null)
 			return;
 
-		if (isOn && !current.isPlaying)
-			current.Play();
-		else
+		if (!isOn)
 			current.Stop();
+		else if (!current.isPlaying)
+			current.Play();
 	}
 
 	private void Switch(AudioSource music)
