@@ -116,8 +116,10 @@ public class FightTests
 		Game.Run("wait 3");
 		Assert.Contains("Tb/BuyBtn", Game.Show(Fight + "/Tb"));
 
-		Game.Run("click " + Fight + "/Tb/CloseBtn");
+		Game.Run("click " + Fight + "/Tb/BuyBtn");	//unpaid, and on to the lose panel as Close goes
+		Game.Run("click Dialog/Alert/Container/OkBtn");
 		Game.Run("wait 4");
+		Assert.Contains("Lose/ReplayBtn", Game.Show(Fight + "/Lose"));
 		Unibiller.CompletePurchaseForTest(Unibiller.AllPurchasableItems.First(i => i.Id == DataManager.DISCOUNT_ITEM));
 		Game.Run("click Dialog/Alert/Container/OkBtn");
 		Game.Run("click " + Fight + "/Lose/ReplayBtn");

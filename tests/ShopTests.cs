@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 public class ShopTests
@@ -5,7 +6,7 @@ public class ShopTests
 	const string C = "Canvas/Shop/Content/";
 
 	[Fact]
-	public void CoinPacksFailUnpaidAndTheVideoPays8000()
+	public void CoinPacksFailUnpaidTheVideoPays8000AndTheFirstRechargeBonusComesOnce()
 	{
 		Game.Boot();
 		Game.Run("click Canvas/MainPanel/ShopBtn");
@@ -20,8 +21,13 @@ public class ShopTests
 		Assert.Contains("\"10,000\"", Game.Show("Canvas/MainPanel/Coin"));
 		Game.Run("click " + C + "CloseBtn");
 		Assert.Equal("Canvas/Shop/Content is not active", Game.Show("Canvas/Shop/Content"));
-		LocalSave.MarkRecharged();	//once recharged, the note is gone
+		PurchasableItem pack = Unibiller.AllPurchasableItems.First(i => i.Id == "com.pritedex.iwanttdeng.item201");
+		Unibiller.CompletePurchaseForTest(pack);	//the first recharge pays its bonus, and the note is gone
+		Assert.Equal(10000 + 200000 + 100000, DataManager.GetCoin());
+		Game.Run("click Dialog/Alert/Container/OkBtn");
 		Game.Run("click Canvas/MainPanel/ShopBtn");
 		Assert.Equal(C + "Desc is not active", Game.Show(C + "Desc"));
+		Unibiller.CompletePurchaseForTest(pack);
+		Assert.Equal(510000, DataManager.GetCoin());
 	}
 }

@@ -613,7 +613,7 @@ public class FightPanel : MonoBehaviour
     public void OnBuyExpTurret()
     {
         SdkManager.Instance.Pay("product5");
-        TbPanel.gameObject.SetActive(false);
+        OnCloseTutorialBuyPanel();
     }
 
     public void OnCloseTutorialBuyPanel()

@@ -254,6 +254,7 @@ public class SdkManager : MonoBehaviour
 				break;
 		}
 
+		ShopPanel.CheckFirstRecharge();
 		Dialog.Instance.OpenAlert( "Purchase success!" );
 	}
 
