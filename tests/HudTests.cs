@@ -16,6 +16,11 @@ public class HudTests
 		Play.Start();
 		Assert.Contains("\"30 fps\"", Game.Show("Canvas/FPS"));
 		Assert.Equal(new Rect(0f, 0f, 1f, 1f), Camera.main.rect);
+		GameManager.GetAllSpawnedEnemies()[0].gameObject.AddComponent<DefDown>().DelayBuff(0.5f, 0.5f);
+		Game.Run("wait 0.2");
+		Assert.Contains("\"defence down\"", Game.Show("Canvas/HudPool"));
+		Game.Run("wait 0.5");
+		Assert.DoesNotContain("defence down", Game.Show("Canvas/HudPool"));
 		TurretManager.SwitchTurret(11, 1);
 		Play.TapEnemy("1");
 		string hud = Game.Show("Canvas/HudPool");

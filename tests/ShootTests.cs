@@ -87,6 +87,44 @@ public class ShootTests
 	}
 
 	[Fact]
+	public void EachRocketOfASalvoLeavesItsOwnTubeAndLandsOnItsOwnPoint()
+	{
+		Game.Boot();
+		Play.Start();
+		TurretManager.SwitchTurret(4, 1);
+		//the tap lands at x 38.8, so the second rocket aims 2.5 to its left
+		Assert.Contains("Ground at (38.8", Game.Run("tap 568 300 0"));
+		Game.Run("wait 0.65");
+		Transform pool = Commands.Find("Pools/HitEffect").transform;
+		var xs = new System.Collections.Generic.List<float>();
+		for (int i = 0; i < pool.childCount; i++)
+			if (pool.GetChild(i).gameObject.activeSelf)
+				xs.Add(pool.GetChild(i).position.x);
+		Assert.Equal(2, xs.Count);
+		Assert.InRange(xs[0], 38.7f, 38.9f);
+		Assert.InRange(xs[1], 36.2f, 36.4f);
+	}
+
+	[Fact]
+	public void ALaserBeamThatHitsNothingStopsDamagingTheEnemyItLeft()
+	{
+		Game.Boot();
+		Play.Start();
+		TurretManager.SwitchTurret(13, 1);
+		string[] at = Play.EnemyAt().Split(' ');
+		Input.SimulateTouch(new Vector2(float.Parse(at[0]), float.Parse(at[1])), 3f);
+		Game.Run("wait 0.2");
+		EnemyVital e = FirstEnemy();
+		float hp = e.Hp;
+		Assert.True(hp < e.MaxHp);
+		//with no ground behind it and the enemy gone from under the beam, the ray hits nothing
+		Commands.Find("Ground").SetActive(false);
+		e.transform.position += new Vector3(20f, 0f, 0f);
+		Game.Run("wait 1");
+		Assert.Equal(hp, e.Hp);
+	}
+
+	[Fact]
 	public void SwitchTurretWaitsOutItsCooldownAndUpgradeConfirmsOrOffersTheShop()
 	{
 		string save = Game.Boot();

@@ -31,6 +31,7 @@ public class EnemyHud : MonoBehaviour
         SpeedDown.gameObject.SetActive(false);
         Stun.gameObject.SetActive(false);
         Poison.gameObject.SetActive(false);
+        DefDown.gameObject.SetActive(false);
 
         int index = 0;
         foreach (Buff buff in allBuffs)

@@ -99,6 +99,8 @@ public class Beam : MonoBehaviour
 			{
 				rayImpact.position = transform.position + transform.forward * beamLength;
 			}
+			currentEc = null;
+			StopCoroutine("Damage");
 		}
 		if(rayMuzzle)
 		{

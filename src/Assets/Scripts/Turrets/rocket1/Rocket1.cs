@@ -49,17 +49,17 @@ public class Rocket1 : Turret
 
             Vector3 veclocity = new Vector3(vX, vY, vZ);
             SpawnSpawnEffect(SpawnPoints[i].position + veclocity.normalized, SpawnPoints[i]);
-            SpawnOneProjectile(veclocity);
+            SpawnOneProjectile(veclocity, SpawnPoints[i]);
             yield return new WaitForSeconds(0.1f);
         }
     }
 
-    void SpawnOneProjectile(Vector3 veclocity)
+    void SpawnOneProjectile(Vector3 veclocity, Transform spawnPoint)
     {
-        var projInstance = TurretManager.SpawnProjectile(Projectile, SpawnPoint.position, Quaternion.identity);
+        var projInstance = TurretManager.SpawnProjectile(Projectile, spawnPoint.position, Quaternion.identity);
         if (projInstance == null)
             return;
-        projInstance.position = SpawnPoint.position;
+        projInstance.position = spawnPoint.position;
         projInstance.GetComponent<TurretProjectile>().SetOnHit(OnHit);
         projInstance.GetComponent<Rigidbody>().velocity = veclocity;
         AudioManager.SpawnFx(SpawnAudio);
