@@ -1,5 +1,5 @@
 // Stand-in for the Unity scene "Main", its UI half: EventSystem, UI camera, Canvas with every panel, its fields wired and its buttons bound, the HUD pools and prefabs, built in code as the scene file holds them.
-/* ---- UI roots of Main (PL2; world half: MainWorld.cs by PL1). Buttons end in "Btn"; indexes are the code's (0-based). ----------------
+/* ---- UI roots of Main (world half: MainWorld.cs). Buttons end in "Btn"; indexes are the code's (0-based). ----------------
    EventSystem                        EventSystem
    UICamera                           Camera of the canvas (HudManager.UICamera)
    Canvas                             HudManager (GameCamera = "Main Camera"), UISkillManager, TutorialManager, EscManager

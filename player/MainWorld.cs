@@ -1,5 +1,5 @@
 // Stand-in for the Unity scene "Main", its world half: camera, ground, attack zones, managers, pools and the prefabs they spawn, built in code as the scene file holds them.
-/* ---- World roots of Main (PL1; UI half: MainUi.cs by PL2) -------------------------------------------------------------
+/* ---- World roots of Main (UI half: MainUi.cs) ----------------------------------------------------------------------
    Main Camera         Camera (tag MainCamera), Animator states Idle/Forward/Backward, FixCameraRatio; at (38.75, 14, 28) looking
                        down the field (x 30..47.5, z -3.25..18.5; ground top y 0.5); enemies walk from z -3 towards the base at z 18.5
    Ground              layer Ground, BoxCollider (top at y 0.5)
@@ -19,7 +19,7 @@
    Layers (Scenes.cs): 8 Enemy, 9 Ground. Colliders: enemy bodies, ground and enemy projectiles are triggers; attack zones, wall zones,
    indicators and turret projectiles are solid, so turret shots meet only enemies and ground (no layer collision matrix here).
    No world field points at the UI (EnemyController.enemyHud and Wall's HP bar are taken from HudManager at run time).
-   Left to the UI half (PL2): EventSystem, Canvas and every panel, HudManager (GameCamera = "Main Camera") with pool "Hud" and
+   Left to the UI half (MainUi.cs): EventSystem, Canvas and every panel, HudManager (GameCamera = "Main Camera") with pool "Hud" and
    its EnemyHud/DamageEffect/WallHp prefabs, UISkillManager with pool "UISkill", TutorialManager, EscManager, FPSDisplay.
    ------------------------------------------------------------------------------------------------------------------------ */
 using System.Collections.Generic;

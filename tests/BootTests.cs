@@ -8,7 +8,7 @@ public class BootTests
 {
 	static string NewFolder()
 	{
-		string dir = Path.Combine(Path.GetTempPath(), "td-t1-" + Guid.NewGuid().ToString("N"));
+		string dir = Path.Combine(Path.GetTempPath(), "td-test-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);
 		return dir;
 	}

@@ -34,7 +34,7 @@ public class PanelTests
 		Assert.Contains("[Turret1_1]", Game.Show("Canvas/MainPanel/Bottom/Turret0"));
 	}
 
-	//fails until TurretPanel.Refresh refreshes the detail of the turret still selected
+	//reopening the panel (TurretPanel.Refresh) refreshes the detail of the turret still selected
 	[Fact]
 	public void TurretUnlocksOnlyFromItsLevelOn()
 	{

@@ -60,7 +60,7 @@ public class RankTests
 		}
 	}
 
-	//fails until RankPanel.ValidateInput counts the added character
+	//RankPanel.ValidateInput counts the added character
 	[Fact]
 	public void NicknameIsAtMost16WideWithWideCharactersCountingDouble()
 	{

@@ -28,7 +28,7 @@ public class SettingsTests
 		Assert.Equal(1, TurretSwitchSounds());
 	}
 
-	//fails until loading a scene keeps the prefabs (AudioManager's click sound is made in Init)
+	//loading a scene keeps the prefabs (AudioManager's click sound is made in Init)
 	[Fact]
 	public void MenuButtonsClickWhileSoundIsOn()
 	{
