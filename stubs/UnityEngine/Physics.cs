@@ -64,8 +64,8 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		internal static readonly List<Collider> all = new List<Collider>();
-		static long serials;
-		[NonSerialized] internal long serial = serials++;
+		static long nextSerial;
+		[NonSerialized] internal long serial = nextSerial++;
 		public bool enabled = true;
 		public bool isTrigger;
 

@@ -143,13 +143,13 @@ public class EnemyController : MonoBehaviour
             if (other.gameObject.name == "AttackZone")
             {
                 enterAttackZone = false;
-                ReMove();
+                ResumeMove();
             }
 
             if (other.gameObject.name == "WallAttackZone")
             {
                 enterWallAttackZone = false;
-                ReMove();
+                ResumeMove();
             }
         }
         else
@@ -157,12 +157,12 @@ public class EnemyController : MonoBehaviour
             if (other.gameObject.name == "FarAttackZone")
             {
                 enterAttackZone = false;
-                ReMove();
+                ResumeMove();
             }
             if (other.gameObject.name == "WallFarAttackZone")
             {
                 enterWallAttackZone = false;
-                ReMove();
+                ResumeMove();
             }
         }
     }
@@ -190,7 +190,7 @@ public class EnemyController : MonoBehaviour
         return vital.Speed * Time.deltaTime;
     }
 
-    private void ReMove()
+    private void ResumeMove()
     {
         if (enterAttackZone)
             return;
@@ -602,7 +602,7 @@ public class EnemyController : MonoBehaviour
     public void OnWallDestory()
     {
         enterWallAttackZone = false;
-        ReMove();
+        ResumeMove();
     }
 
     private void UpdateRunAnimSpeed()

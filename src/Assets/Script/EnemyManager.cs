@@ -111,11 +111,11 @@ public class EnemyManager : MonoBehaviour
         if (index > EnemyProjectilesHit.Length - 1)
             return;
 
-        Transform projectile = enemyProjectileHitPool.Spawn(EnemyProjectilesHit[index]);
-        projectile.position = pos;
-        projectile.localScale = scale;
+        Transform hit = enemyProjectileHitPool.Spawn(EnemyProjectilesHit[index]);
+        hit.position = pos;
+        hit.localScale = scale;
 
-        enemyProjectileHitPool.Despawn(projectile, 1f);
+        enemyProjectileHitPool.Despawn(hit, 1f);
     }
 
 
@@ -134,7 +134,7 @@ public class EnemyManager : MonoBehaviour
 
         Transform enemy = enemyPool.Spawn(Enemies[index]);
 
-        GetColor(enemy, (EnemyType)data.Type);
+        SetColor(enemy, (EnemyType)data.Type);
 
 
         enemy.localScale = new Vector3(data.Scale, data.Scale, data.Scale);
@@ -143,7 +143,7 @@ public class EnemyManager : MonoBehaviour
         return enemy;
     }
 
-    private void GetColor(Transform tr, EnemyType type)
+    private void SetColor(Transform tr, EnemyType type)
     {
         tr.Find("Red").gameObject.SetActive(false);
         tr.Find("Blue").gameObject.SetActive(false);

@@ -592,9 +592,9 @@ public class FightPanel : MonoBehaviour
 
     void SetTurrets( bool ignoreDefault = false )
     {
-        foreach (var s in Turrets)
+        foreach (var turret in Turrets)
         {
-            s.Reset(ignoreDefault);
+            turret.Reset(ignoreDefault);
         }
     }
 

@@ -20,7 +20,7 @@ public class SkillIcon : MonoBehaviour, IPointerClickHandler, IBeginDragHandler,
 
     private bool cding = false;
     private Transform indicator;
-    private int useTime = 0;
+    private int useCount = 0;
     private int baseCost;
     private int costGrowth;
 
@@ -148,11 +148,11 @@ public class SkillIcon : MonoBehaviour, IPointerClickHandler, IBeginDragHandler,
         if (Index == 3) {
             return true;
         }
-        if (useTime == 0) {
+        if (useCount == 0) {
             UseTimeIncrease();
             return true;
         }
-        int cost = (baseCost + (useTime - 1) * costGrowth);
+        int cost = (baseCost + (useCount - 1) * costGrowth);
         if (cost > DataManager.GetCoin()) {
             FightPanel.Instance.OnPauseBtnClick();
             Dialog.Instance.OpenConfirm("Insufficient coin, do you want to top up now?", (b, o) => {
@@ -171,8 +171,8 @@ public class SkillIcon : MonoBehaviour, IPointerClickHandler, IBeginDragHandler,
         if (Index == 3) {
             return;
         }
-        useTime++;
-        Cost.text = (baseCost + (useTime - 1) * costGrowth).ToString();
+        useCount++;
+        Cost.text = (baseCost + (useCount - 1) * costGrowth).ToString();
     }
 
     private IEnumerator ResetDragging() {
@@ -181,7 +181,7 @@ public class SkillIcon : MonoBehaviour, IPointerClickHandler, IBeginDragHandler,
     }
 
     public void Reset() {
-        useTime = 0;
+        useCount = 0;
         cding = false;
         StopCoroutine("Cding");
         if (Index == 3) {
@@ -198,9 +198,9 @@ public class SkillIcon : MonoBehaviour, IPointerClickHandler, IBeginDragHandler,
         SetById(id, level);
     }
 
-	public void SetById(int idd, int lv) {
-		id = idd;
-		level = lv;
+	public void SetById(int skillId, int skillLevel) {
+		id = skillId;
+		level = skillLevel;
 		Icon.enabled = id != -1 && level > 0;
         Frame.sprite = id != -1 && level > 0 ? SkillManager.Instance.SkillFrameSprite : SkillManager.Instance.DisableSprite;
 		Click.gameObject.SetActive(id != -1 && IsClickTrigger(id));

@@ -18,8 +18,8 @@ public class TurretManager : MonoBehaviour {
 	public AudioSource SwitchSound;
 	public LayerMask HitMask;
 
-	private Transform previousTurret;
-	private int previousId = -1;
+	private Transform currentTurret;
+	private int currentId = -1;
 	protected SpawnPool projectilePool;
 	protected SpawnPool hitPool;
 	protected SpawnPool spawnEffectPool;
@@ -41,14 +41,14 @@ public class TurretManager : MonoBehaviour {
 
 		TutorialManager.OnTurretSwitched();
 
-		if (instance.previousTurret != null) {
-			instance.previousTurret.gameObject.SetActive(false);
+		if (instance.currentTurret != null) {
+			instance.currentTurret.gameObject.SetActive(false);
 		}
 
 		int index = id * 3 + (level - 1);
-		instance.previousId = id;
-		instance.previousTurret = instance.TurretTransforms[index];
-		instance.previousTurret.gameObject.SetActive(true);
+		instance.currentId = id;
+		instance.currentTurret = instance.TurretTransforms[index];
+		instance.currentTurret.gameObject.SetActive(true);
 		DataManager.TurretUsed(id);
 		FightPanel.ShowUpgradeBtn();
 		if (!showEffect) {
@@ -64,7 +64,7 @@ public class TurretManager : MonoBehaviour {
 		if (instance == null) {
 			return -1;
 		}
-		return instance.previousId;
+		return instance.currentId;
 	}
 
 	static public Sprite GetSprite(int id, int level) {
@@ -136,9 +136,9 @@ public class TurretManager : MonoBehaviour {
 			return;
 		}
 
-		DataManager.TurretLevelUp(instance.previousId);
+		DataManager.TurretLevelUp(instance.currentId);
 		DataManager.AddCoin(-cost);
-		SwitchTurret(instance.previousId, DataManager.GetTurretLevel(instance.previousId), true);
+		SwitchTurret(instance.currentId, DataManager.GetTurretLevel(instance.currentId), true);
 	}
 
 	private IEnumerator DespawnEffect(SpawnPool pool, Transform inst, float duration) {

@@ -29,7 +29,7 @@ public class RankPanel : MonoBehaviour
     {
         Instance = this;
         Name.onValidateInput += ValidateInput;
-        player = string.Empty;
+        nickname = string.Empty;
     }
 
     private char ValidateInput(string text, int charindex, char addedchar)
@@ -55,7 +55,7 @@ public class RankPanel : MonoBehaviour
         CheckNetwork();
     }
 
-    private string player;
+    private string nickname;
 
     private RankItemData myRank;
 
@@ -64,8 +64,8 @@ public class RankPanel : MonoBehaviour
     public void OnNewPlayer()
     {
         Instance.Error.gameObject.SetActive(false);
-        player = Name.text.Trim();
-        if (string.IsNullOrEmpty(player))
+        nickname = Name.text.Trim();
+        if (string.IsNullOrEmpty(nickname))
         {
             Instance.Error.gameObject.SetActive(true);
             Error.text = "Empty nickname is not allowed";
@@ -73,7 +73,7 @@ public class RankPanel : MonoBehaviour
         }
 
         Loading.gameObject.SetActive(true);
-        RankData.NewPlayer(player);
+        RankData.NewPlayer(nickname);
         isCreatingNewPlayer = true;
     }
 
@@ -114,7 +114,7 @@ public class RankPanel : MonoBehaviour
         }
         else
         {
-            DataManager.SetIsRankSetTure(Instance.player);
+            DataManager.SetIsRankSetTure(Instance.nickname);
             Instance.ShowRank();
         }
     }
@@ -260,8 +260,8 @@ public class RankPanel : MonoBehaviour
         currentPage = page;
         for (int i = 0; i < Items.Length; i++)
         {
-            int changeTo = (currentPage - 1) * Items.Length + i;
-            if (changeTo > rankItems.Count - 1)
+            int itemIndex = (currentPage - 1) * Items.Length + i;
+            if (itemIndex > rankItems.Count - 1)
             {
                 Items[i].Apply(null);
             }

@@ -69,8 +69,8 @@ public class SdkManager : MonoBehaviour
 		Unibiller.onDownloadProgressedEvent += (PurchasableItem item, int progress) => {
 			Debug.Log(item.name + " " + progress);
 		};
-		Unibiller.onDownloadFailedEvent += (arg1, arg2) => {
-			Debug.LogError(arg2);
+		Unibiller.onDownloadFailedEvent += (item, error) => {
+			Debug.LogError(error);
 		};
 		Unibiller.onDownloadCompletedEventString += (PurchasableItem obj, string dir) => {
 			Debug.Log("Completed download: " + obj.name);

@@ -73,14 +73,14 @@ public class IndicatorOverlap : MonoBehaviour
 			
 		float dist = 9999f;
 		EnemyController target = null;
-		Vector2 p1 = new Vector2(transform.position.x, transform.position.z);
+		Vector2 indicatorPos = new Vector2(transform.position.x, transform.position.z);
 		for( int i=0; i<enteredEnemies.Count; i++ )
         {
-			float tmp = Vector2.Distance(new Vector2(enteredEnemies[i].transform.position.x, enteredEnemies[i].transform.position.z), p1);
-			if( tmp < dist )
+			float distance = Vector2.Distance(new Vector2(enteredEnemies[i].transform.position.x, enteredEnemies[i].transform.position.z), indicatorPos);
+			if( distance < dist )
             {
 				target = enteredEnemies[i];
-				dist = tmp;
+				dist = distance;
 			}
 		}
 		if( target != null )

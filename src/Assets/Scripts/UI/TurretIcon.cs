@@ -45,20 +45,20 @@ public class TurretIcon : MonoBehaviour,IPointerClickHandler
 			return;
 		}
 
-		var ts = DataManager.GetFirstPlay ()? TutorialManager.GetSelectedTurrets () : DataManager.GetSelectedTurrets ();
+		var turretIds = DataManager.GetFirstPlay ()? TutorialManager.GetSelectedTurrets () : DataManager.GetSelectedTurrets ();
 		id=level=-1;
-		if(ts.Count>Index)
+		if(turretIds.Count>Index)
 		{
-			id = ts[Index];
+			id = turretIds[Index];
 			level = DataManager.GetFirstPlay ()? TutorialManager.GetTurretLevel () : DataManager.GetTurretLevel (id);
 		}
 		SetById (id, level, ignoreDefault);
 	}
 
-	public void SetById(int idd,int lv,bool ignoreDefault)
+	public void SetById(int turretId,int turretLevel,bool ignoreDefault)
 	{
-		id = idd;
-		level = lv;
+		id = turretId;
+		level = turretLevel;
 
 		Level.gameObject.SetActive (id != -1 && level > 0);
 

@@ -39,7 +39,7 @@ public class TutorialPanel : MonoBehaviour
 	Transform Skill1Parent;
 	Transform Skill2Parent;
 	Transform TurretButtonParent;
-	Transform AcidButtonParent;
+	Transform CrystalButtonParent;
 	Transform SecondTurretDropAreaParent;
 	Transform TurretPanelCloseBtnParent;
 	Transform StartLevelBtnParent;
@@ -53,7 +53,7 @@ public class TutorialPanel : MonoBehaviour
 		Skill1Parent = Skill1.parent;
 		Skill2Parent = Skill2.parent;
 		TurretButtonParent = TurretButton.parent;
-		AcidButtonParent = CrystalButton.parent;
+		CrystalButtonParent = CrystalButton.parent;
 		SecondTurretDropAreaParent = SecondTurretDropArea.parent;
 		TurretPanelCloseBtnParent = TurretPanelCloseBtn.parent;
 		StartLevelBtnParent = StartLevelBtn.parent;
@@ -244,7 +244,7 @@ public class TutorialPanel : MonoBehaviour
 		Skill1.SetParent (Skill1Parent);
 		Skill2.SetParent (Skill2Parent);
 		TurretButton.SetParent (TurretButtonParent);
-		CrystalButton.SetParent (AcidButtonParent);
+		CrystalButton.SetParent (CrystalButtonParent);
 		SecondTurretDropArea.SetParent (SecondTurretDropAreaParent);
 		TurretPanelCloseBtn.SetParent (TurretPanelCloseBtnParent);
 		StartLevelBtn.SetParent (StartLevelBtnParent);

@@ -14,11 +14,11 @@ public class UIFollowTarget : MonoBehaviour {
 		if (rect == null) { rect = GetComponent<RectTransform> (); }
 
 		//把hudNode转到屏幕而不归一化
-		Vector2 pot2 = RectTransformUtility.WorldToScreenPoint (gameCam, Target.position);
+		Vector2 screenPoint = RectTransformUtility.WorldToScreenPoint (gameCam, Target.position);
 
 		//把screen转到UI上
 		Vector3 pos;
-		RectTransformUtility.ScreenPointToWorldPointInRectangle (rect, pot2, uiCam, out pos);
+		RectTransformUtility.ScreenPointToWorldPointInRectangle (rect, screenPoint, uiCam, out pos);
 		transform.position = new Vector3 (pos.x, pos.y + randomX, pos.z);
 	}
 }

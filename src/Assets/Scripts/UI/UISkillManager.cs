@@ -32,21 +32,21 @@ public class UISkillManager : MonoBehaviour {
 		instance.StartCoroutine (instance.ScheduleDespawn (effect,2.0f));
 	}
 
-	public static void DespawnHud(Transform hud)
+	public static void DespawnEffect(Transform effect)
 	{
 		if (instance == null) {
 			return;
 		}
-		if (!instance.uiSkillPool.IsSpawned (hud)) {
+		if (!instance.uiSkillPool.IsSpawned (effect)) {
 			return;
 		}
-		instance.uiSkillPool.Despawn (hud);
+		instance.uiSkillPool.Despawn (effect);
 	}
 
 
 	IEnumerator ScheduleDespawn(Transform effect,float duration)
 	{
 		yield return new WaitForSeconds (duration);
-		DespawnHud (effect);
+		DespawnEffect (effect);
 	}
 }

@@ -93,10 +93,10 @@ public class FxManager : MonoBehaviour
 		instance.fxPool.Despawn(tr, instance.fxPool.transform);
 	}
 
-	IEnumerator ScheduleDespawn(Transform prefab, float duration)
+	IEnumerator ScheduleDespawn(Transform fx, float duration)
 	{
 		yield return new WaitForSeconds(duration);
-		Despawn(prefab);
+		Despawn(fx);
 	}
 
 	public static void SpawnFlashEffect(Vector3 pos)

@@ -427,10 +427,10 @@ public class GameManager : MonoBehaviour
 		Wave cw = level.Waves[currentWave];
 		while (true)
 		{
-			string enemyIndex = cw.Enemies[0];
+			string enemyId = cw.Enemies[0];
 			Transform enemy = DataManager.GetFirstPlay() ?
-				EnemyManager.SpawnTutorialEnemy(enemyIndex) :
-				EnemyManager.SpawnEnemy(enemyIndex);
+				EnemyManager.SpawnTutorialEnemy(enemyId) :
+				EnemyManager.SpawnEnemy(enemyId);
 			enemy.position = GetSpawnPoint();
 
 			EnemyController ec = enemy.GetComponent<EnemyController>();

@@ -89,17 +89,17 @@ public class Level
 			List<string> wave = new List<string>();
 
 			List<string> ls = new List<string>();
-			List<object> lo2 = (List<object>)lo[i];
-			for (int j = 0; j < lo2.Count; ++j)
+			List<object> entries = (List<object>)lo[i];
+			for (int j = 0; j < entries.Count; ++j)
 			{
-				ls.Add(lo2[j].ToString());
+				ls.Add(entries[j].ToString());
 			}
 
 			for (int j = 0; j < ls.Count; ++j)
 			{
 				string name = ls[j].Split('-')[0];
-				int data = System.Convert.ToInt32(ls[j].Split('-')[1]);
-				for (int k = 0; k < data; ++k)
+				int count = System.Convert.ToInt32(ls[j].Split('-')[1]);
+				for (int k = 0; k < count; ++k)
 				{
 					wave.Add(name);
 				}
@@ -118,7 +118,7 @@ public class Level
 
 		int goldAll = GetGold(level.ToString());
 
-		float goldAll2 = goldAll;
+		float gold = goldAll;
 
 		int levelSub = DataManager.GetCurrentLevel() - level;
 
@@ -127,14 +127,14 @@ public class Level
 			float percent = 1f - ((levelSub - 1) * 0.2f);
 			if (percent < 0.2f)
 				percent = 0.2f;
-			goldAll2 = percent * goldAll;
+			gold = percent * goldAll;
 		}
 
 		List<string> bosses = GetBoss(level.ToString());
 		result.Bosses = bosses;
 
-		float goldBoss = goldAll2 * 0.2f;
-		float goldEnemy = goldAll2 * 0.8f;
+		float goldBoss = gold * 0.2f;
+		float goldEnemy = gold * 0.8f;
 
 		result.BossCoin = Mathf.RoundToInt(goldBoss / bosses.Count);
 
