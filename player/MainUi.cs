@@ -88,8 +88,7 @@ public static class MainUi
 
 		// buttons bound to panels made after them
 		chapter.RankPanel = rank;
-		Transform m = mainPanel;
-		Button shopBtn = m.Find("ShopBtn").GetComponent<Button>();
+		Button shopBtn = mainPanel.Find("ShopBtn").GetComponent<Button>();
 		Ui.Bind(shopBtn, shopBtn.GetComponent<ShopButton>(), "OnClickShop");
 		Ui.Bind(shopBtn, shop, "UpdateFirstRecharge");
 		Button fightShop = fight.transform.Find("ShopBtn").GetComponent<Button>();

@@ -50,7 +50,7 @@ namespace PathologicalGames
 			}
 			else
 			{
-				inst = (Transform)Object.Instantiate(prefab, pos, rot);
+				inst = Object.Instantiate(prefab, pos, rot);
 				prefabOf[inst] = prefab;
 			}
 			inst.parent = parent != null ? parent : transform;

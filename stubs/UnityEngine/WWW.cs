@@ -25,7 +25,7 @@ namespace UnityEngine
 		string m_Error;
 		byte[] m_Bytes = new byte[0];
 
-		public WWW(string url) : this(url, (WWWForm)null) { }
+		public WWW(string url) : this(url, null) { }
 
 		public WWW(string url, WWWForm form)
 		{

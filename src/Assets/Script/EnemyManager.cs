@@ -102,8 +102,7 @@ public class EnemyManager : MonoBehaviour
         if (index > EnemyProjectiles.Length - 1)
             return null;
 
-        Transform projectile = enemyProjectilePool.Spawn(EnemyProjectiles[index]);
-        return projectile;
+        return enemyProjectilePool.Spawn(EnemyProjectiles[index]);
     }
 
     private void SpawnProjectileHitFromPool(int index, Vector3 pos, Vector3 scale)

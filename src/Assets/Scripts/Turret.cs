@@ -49,7 +49,7 @@ public class Turret : MonoBehaviour {
 		if (InputManager.GetTouchPosition(out pos)) {
 			var ray = Camera.main.ScreenPointToRay(pos);
 			RaycastHit hit;
-			if (Physics.Raycast(ray, out hit, 100f, (int)TurretManager.Instance.HitMask)) {
+			if (Physics.Raycast(ray, out hit, 100f, TurretManager.Instance.HitMask)) {
 				var ec = hit.collider.gameObject.GetComponent<EnemyController>();
 				if (ec != null) {
 					Fire(hit.collider.bounds.center);

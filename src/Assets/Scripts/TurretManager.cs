@@ -96,8 +96,7 @@ public class TurretManager : MonoBehaviour {
 			return null;
 		}
 
-		var inst = instance.projectilePool.Spawn(prefab, pos, rot);
-		return inst;
+		return instance.projectilePool.Spawn(prefab, pos, rot);
 	}
 
 	static public Transform SpawnProjectile(Transform prefab, Vector3 pos, Quaternion rot, Transform parent) {
@@ -105,8 +104,7 @@ public class TurretManager : MonoBehaviour {
 			return null;
 		}
 
-		var inst = instance.projectilePool.Spawn(prefab, pos, rot, parent);
-		return inst;
+		return instance.projectilePool.Spawn(prefab, pos, rot, parent);
 	}
 
 	static public void DespawnProjectile(Transform inst) {

@@ -65,7 +65,7 @@ public class Beam : MonoBehaviour
 		hitPoint = new RaycastHit();
 		Ray ray = new Ray(this.transform.position, this.transform.forward);
 		float beamLocalScale = MaxBeamLength * (beamScale / 10);
-		if(Physics.Raycast(ray, out hitPoint, MaxBeamLength, (int)layerMask))
+		if(Physics.Raycast(ray, out hitPoint, MaxBeamLength, layerMask))
 		{
 			beamLength = Vector3.Distance(this.transform.position, hitPoint.point);
 			foreach(var lr in lineRenderers)
@@ -186,7 +186,7 @@ public class Beam : MonoBehaviour
 			var show = false;
 			if(time >= nextShowEffecTime)
 			{
-				nextShowEffecTime += 0.33333334f;
+				nextShowEffecTime += 1f / 3f;
 
 				show = true;
 			}

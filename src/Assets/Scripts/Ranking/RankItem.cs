@@ -73,7 +73,7 @@ public class RankItem : MonoBehaviour
 
     public static string FormatCountdown(float toConvert)
     {
-		float timeInSec = (float)toConvert * 0.001f;
+		float timeInSec = toConvert * 0.001f;
 		if (timeInSec < 60)
 		{
 			return string.Format("{0}{1}s", timeInSec < 1f ? "0" : string.Empty, (timeInSec % 60f).ToString("#.000"));

@@ -30,7 +30,7 @@ public class Gauss : Turret
 		{
 			Ray ray = Camera.main.ScreenPointToRay(point);
 			RaycastHit hit;
-			if(Physics.Raycast(ray, out hit, 100f, (int)TurretManager.Instance.HitMask))
+			if(Physics.Raycast(ray, out hit, 100f, TurretManager.Instance.HitMask))
 			{
 				var ec = hit.collider.gameObject.GetComponent<EnemyController>();
 				if(ec != null)
@@ -141,7 +141,7 @@ public class Gauss : Turret
 			var show = false;
 			if(time >= nextShowEffecTime)
 			{
-				nextShowEffecTime += 0.33333334f;
+				nextShowEffecTime += 1f / 3f;
 
 				show = true;
 			}

@@ -33,7 +33,7 @@ public class Laser : Turret
 		{
 			Ray ray = Camera.main.ScreenPointToRay(point);
 			RaycastHit hit;
-			if(Physics.Raycast(ray, out hit, 100f, (int)TurretManager.Instance.HitMask))
+			if(Physics.Raycast(ray, out hit, 100f, TurretManager.Instance.HitMask))
 			{
 				var ec = hit.collider.gameObject.GetComponent<EnemyController>();
 				if(ec != null)

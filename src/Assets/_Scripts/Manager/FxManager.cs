@@ -67,8 +67,7 @@ public class FxManager : MonoBehaviour
 		if (instance == null)
 			return null;
 
-		Transform fx = instance.fxPool.Spawn(prefab, position, rot);
-		return fx;
+		return instance.fxPool.Spawn(prefab, position, rot);
 	}
 
 	public static void SpawnFx(ParticleSystem prefab, Vector3 pos, Quaternion rot)

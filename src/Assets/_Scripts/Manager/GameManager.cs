@@ -490,7 +490,7 @@ public class GameManager : MonoBehaviour
 		spawned--;
 		spawnedEnemies.Remove(enemy.GetComponent<EnemyController>());
 
-		FightPanel.UpdateEnemyProgress(((level.AllEnemies - deaded) * 1.0f) / (float)level.AllEnemies);
+		FightPanel.UpdateEnemyProgress((level.AllEnemies - deaded) * 1.0f / level.AllEnemies);
 
 		if (spawned == 0 && currentWave == level.Waves.Count - 1 && waveFinished)
 		{
@@ -535,7 +535,7 @@ public class GameManager : MonoBehaviour
 
 	int CalculateStar()
 	{
-		float percent = (float)Hp / (float)MaxHp;
+		float percent = Hp / MaxHp;
 
 		if (percent >= 0.667f)
 			return 3;

@@ -122,7 +122,7 @@ public class Plasma : Turret
             var show = time >= nextShowEffecTime;
             if (show)
             {
-                nextShowEffecTime += 0.33333334f;
+                nextShowEffecTime += 1f / 3f;
             }
             currentEc.OnHitPercentPer01(vital.DamagePercentagePer01, show);
             currentEc.OnHitPer01(vital.DamagePer01, true, false);

@@ -32,7 +32,7 @@ public class Rocket1 : Turret
     {
         OnBeginFire();
         Vector3 firePoint = ClampFirePoint(point);
-        firePoint = new Vector3(firePoint.x, RotatePart.transform.position.y, firePoint.z);
+        firePoint = new Vector3(firePoint.x, RotatePart.position.y, firePoint.z);
         RotatePart.LookAt(firePoint);
         FireAnim.SetBool("Fire", true);
         StartCoroutine(SpawnProjectile(point));

@@ -27,7 +27,7 @@ public class TrackTarget : MonoBehaviour
 
     void FixedUpdate()
     {
-        rigidbody.velocity = new Vector3(transform.forward.x, transform.forward.y, transform.forward.z) * Speed;
+        rigidbody.velocity = transform.forward * Speed;
         if (transform.position.x < 29.73f || transform.position.x > 47.8f  || transform.position.z > 20f || transform.position.z < -4)
         {
             GetComponent<TurretProjectile>().InvokeOnHit(true);
@@ -60,7 +60,7 @@ public class TrackTarget : MonoBehaviour
         {
             targetPos = TargetPos;
         }
-        Quaternion lookRotation = Quaternion.LookRotation(targetPos - transform.transform.position);
+        Quaternion lookRotation = Quaternion.LookRotation(targetPos - transform.position);
 
         transform.rotation = Quaternion.Slerp(transform.rotation, lookRotation, Time.deltaTime * Damping);
     }
