@@ -64,7 +64,7 @@ public class FightTests
 		string win = Game.Show(Fight + "/Win");
 		Assert.Contains("Win/Star3", win);
 		Assert.Contains("three stars", win);
-		Assert.Equal(2000 + 7 * 23, DataManager.GetCoin());
+		Assert.Equal(DataManager.START_COIN + 7 * 23, DataManager.GetCoin());
 		Assert.Equal(2, DataManager.GetCurrentLevel());
 		Assert.Equal(3, DataManager.GetLevelStar(1));
 		Assert.Equal(1, DataManager.GetCurrentRankLevel());

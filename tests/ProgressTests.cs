@@ -37,7 +37,7 @@ public class ProgressTests
 		Game.Run("drag Canvas/MainPanel/Skills/List/S1 Canvas/MainPanel/Skills/Slot1");
 		Game.Run("click Canvas/MainPanel/Skills/CloseBtn");
 		int coins = DataManager.GetCoin();
-		Assert.Equal(2000 + (200 + 230 + 260) * 0.8 - 900 - 1000, coins, 2f);
+		Assert.Equal(DataManager.START_COIN + (200 + 230 + 260) * 0.8 - 900 - 1000, coins, 2f);
 
 		Game.Boot(save: save);
 		Assert.Equal(coins, DataManager.GetCoin());

@@ -33,7 +33,7 @@ public class ShootTests
 		Assert.Equal(2, Flashes());
 		while (!e.GetComponent<EnemyController>().IsDead)
 			Play.TapEnemy("1");
-		Assert.Equal(2000 + 23, DataManager.GetCoin());
+		Assert.Equal(DataManager.START_COIN + 23, DataManager.GetCoin());
 	}
 
 	[Fact]

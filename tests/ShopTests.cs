@@ -13,7 +13,7 @@ public class ShopTests
 		Assert.Contains("First recharge", Game.Show(C + "Desc"));
 		Game.Run("click " + C + "Pay1Btn");	//the billing stand-in answers unpaid
 		Assert.Contains("\"Purchase failed!\"", Game.Show("Dialog/Alert"));
-		Assert.Equal(2000, DataManager.GetCoin());
+		Assert.Equal(DataManager.START_COIN, DataManager.GetCoin());
 		Game.Run("click Dialog/Alert/Container/OkBtn");
 		Game.Run("click " + C + "VideoBtn");
 		Game.Run("wait 2");

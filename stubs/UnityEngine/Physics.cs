@@ -11,7 +11,7 @@ namespace UnityEngine
 		static LayerMask() { ResetNames(); }
 		internal static void ResetNames()
 		{
-			Array.Clear(names, 0, 32);
+			Array.Clear(names, 0, names.Length);
 			names[0] = "Default"; names[1] = "TransparentFX"; names[2] = "Ignore Raycast"; names[4] = "Water"; names[5] = "UI";
 		}
 

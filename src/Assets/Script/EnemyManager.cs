@@ -27,9 +27,9 @@ public class EnemyManager : MonoBehaviour
 
     void Start()
     {
-        enemyPool = PoolManager.Pools["Enemy"];
-        enemyProjectilePool = PoolManager.Pools["EnemyProjectile"];
-        enemyProjectileHitPool = PoolManager.Pools["EnemyProjectileHit"];
+        enemyPool = PoolManager.Pools[PoolConst.ENEMY];
+        enemyProjectilePool = PoolManager.Pools[PoolConst.ENEMYPROJECTILE];
+        enemyProjectileHitPool = PoolManager.Pools[PoolConst.ENEMYPROJECTILEHIT];
     }
 
     public static Transform SpawnEnemy(string id)

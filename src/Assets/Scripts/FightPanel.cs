@@ -275,7 +275,7 @@ public class FightPanel : MonoBehaviour
     {
         if (!winShowDone)
             return;
-        if (GameManager.GetCurrentLevel() + 1 > 200)
+        if (GameManager.GetCurrentLevel() + 1 > DataManager.MAX_LEVEL)
         {
             OnWinBack();
             return;

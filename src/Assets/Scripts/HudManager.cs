@@ -25,7 +25,7 @@ public class HudManager : MonoBehaviour
 
     void Start()
     {
-        hudPool = PoolManager.Pools["Hud"];
+        hudPool = PoolManager.Pools[PoolConst.HUD];
     }
 
     public static Transform AssignHud(Transform prefab, Transform target)

@@ -29,9 +29,9 @@ public class TurretManager : MonoBehaviour {
 	}
 
 	private void Start() {
-		projectilePool = PoolManager.Pools["Projectile"];
-		hitPool = PoolManager.Pools["HitEffect"];
-		spawnEffectPool = PoolManager.Pools["SpawnEffect"];
+		projectilePool = PoolManager.Pools[PoolConst.PROJECTILE];
+		hitPool = PoolManager.Pools[PoolConst.HIT];
+		spawnEffectPool = PoolManager.Pools[PoolConst.SPAWNEFFECT];
 	}
 
 	static public void SwitchTurret(int id, int level, bool showEffect = false) {

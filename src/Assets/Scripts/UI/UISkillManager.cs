@@ -17,7 +17,7 @@ public class UISkillManager : MonoBehaviour {
 	}
 
 	void Start () {
-		uiSkillPool = PoolManager.Pools["UISkill"];	
+		uiSkillPool = PoolManager.Pools[PoolConst.UISKILLMANAGER];	
 	}
 
 

@@ -20,7 +20,7 @@ public class FxManager : MonoBehaviour
 	// Use this for initialization
 	void Start()
 	{
-		fxPool = PathologicalGames.PoolManager.Pools["Fx"];
+		fxPool = PathologicalGames.PoolManager.Pools[PoolConst.FX];
 	}
 
 	public static void SpawnCoinCollect(int emition, Vector3 position)

@@ -340,7 +340,7 @@ public class GameManager : MonoBehaviour
 	{
 		foreach (KeyValuePair<string, PathologicalGames.SpawnPool> pair in PathologicalGames.PoolManager.Pools)
 		{
-            if (pair.Value.poolName == "Audio")
+            if (pair.Value.poolName == PoolConst.AUDIO)
 				continue;
 			pair.Value.DespawnAll();
 		}
