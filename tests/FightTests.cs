@@ -99,7 +99,7 @@ public class FightTests
 	}
 
 	[Fact]
-	public void StarsFollowTheBaseHpLeftAndHpBelowZeroLosesWithTheDiscountOfferUntilBought()
+	public void StarsFollowTheBaseHpLeftAndHpAtZeroLosesWithTheDiscountOfferUntilBought()
 	{
 		Game.Boot();
 		Play.Start();
@@ -111,7 +111,7 @@ public class FightTests
 			Assert.Equal(expected[i], stars.Invoke(GameManager.Instance, null));
 		}
 		Assert.True(GameManager.IsGamePlaying());
-		GameManager.OnHit(34);
+		GameManager.OnHit(33);
 		Assert.False(GameManager.IsGamePlaying());
 		Game.Run("wait 3");
 		Assert.Contains("Tb/BuyBtn", Game.Show(Fight + "/Tb"));

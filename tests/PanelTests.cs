@@ -13,7 +13,9 @@ public class PanelTests
 		Game.Run("click Canvas/MainPanel/Bottom/TurretsBtn");
 		Game.Run("click " + T + "List/T1");
 		Assert.Contains("\"900\"", Game.Show(T + "Cost"));
+		Game.Run("wait 1");
 		Game.Run("click " + T + "UnlockBtn");
+		Assert.Equal(1, SettingsTests.Sounds());	//one switch sound for the new model
 		Assert.Equal(1, DataManager.GetTurretLevel(1));
 		Assert.Equal(1100, DataManager.GetCoin());
 		Game.Run("drag " + T + "List/T1 " + T + "Slot1");

@@ -47,7 +47,7 @@ public class SettingsTests
 	}
 
 	//sound copies playing in the "Audio" pool
-	static int Sounds()
+	internal static int Sounds()
 	{
 		Transform pool = PoolManager.Pools[PoolConst.AUDIO].transform;
 		int n = 0;

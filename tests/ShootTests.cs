@@ -27,6 +27,8 @@ public class ShootTests
 		float hp = e.Hp;
 		Play.TapEnemy("0");
 		Assert.Equal(1, Flashes());
+		//a touch on another layer leaves the bullet flying on to the enemy
+		Object.FindObjectOfType<TurretProjectile>().SendMessage("OnTriggerEnter", new GameObject("Stone").AddComponent<BoxCollider>());
 		Game.Run("wait 1");
 		Assert.Equal(hp - (19 - 3), e.Hp, 2);
 		Play.TapEnemy("1");

@@ -98,6 +98,7 @@ public class ChapterSelect : MonoBehaviour {
 		Detail.gameObject.SetActive(false);
 		if (uiBoss != null) {
 			GameManager.DespawnUIBoss(uiBoss);
+			uiBoss = null;
 		}
 	}
 
@@ -159,6 +160,7 @@ public class ChapterSelect : MonoBehaviour {
 	{
 		if (uiBoss != null) {
 			GameManager.DespawnUIBoss(uiBoss);
+			uiBoss = null;
 		}
 		MainPanelAnim.SetBool("Hide", true);
 		yield return new WaitForSeconds(0.6f);
@@ -222,6 +224,10 @@ public class ChapterSelect : MonoBehaviour {
 
 	private void HandleBoss(Level level)
 	{
+		if (uiBoss != null) {
+			GameManager.DespawnUIBoss(uiBoss);
+			uiBoss = null;
+		}
 		PhysicBoss.gameObject.SetActive(false);
 		MagicBoss.gameObject.SetActive(false);
 		RealBoss.gameObject.SetActive(false);

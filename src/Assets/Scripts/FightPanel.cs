@@ -343,6 +343,7 @@ public class FightPanel : MonoBehaviour
         {
             GameManager.DespawnUIBoss(loseBoss);
             GameManager.Instance.DespawnAll();
+            loseBoss = null;
         }
         LosePanel.gameObject.SetActive(false);
     }

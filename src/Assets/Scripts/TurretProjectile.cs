@@ -18,9 +18,8 @@ public class TurretProjectile : MonoBehaviour {
 			return;
 		}
 
-		isHit = true;
-
 		if (other.gameObject.layer == LayerMask.NameToLayer("Ground")) {
+			isHit = true;
 			onHit(this, true, null);
 			StopCoroutine("ScheduleHit");
 		}
@@ -30,6 +29,7 @@ public class TurretProjectile : MonoBehaviour {
 				return;
 			}
 
+			isHit = true;
 			onHit(this, false, ec);
 			StopCoroutine("ScheduleHit");
 		}

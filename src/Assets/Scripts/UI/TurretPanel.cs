@@ -176,7 +176,6 @@ public class TurretPanel : MonoBehaviour
 		DataManager.TurretLevelUp (SelectedTurret);
 		DataManager.AddCoin (-cost);
 		Refresh ();
-		RefreshDetail ();
 	}
 	public void PlaySwitchSound()
 	{

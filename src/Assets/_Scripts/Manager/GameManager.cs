@@ -554,7 +554,7 @@ public class GameManager : MonoBehaviour
 		Hp -= atk;
 
 		FightPanel.UpdatePlayerProgress(Hp / MaxHp);
-		if (Hp < 0 && IsGamePlaying())
+		if (Hp <= 0 && IsGamePlaying())
 		{
 			Lost();
 		}
